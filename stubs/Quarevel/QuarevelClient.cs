@@ -67,7 +67,6 @@ namespace Quarevel
             try
             {
                 process.StandardInput.WriteLine(string.Join("\t", fields));
-                process.StandardInput.Flush();
                 answer = process.StandardOutput.ReadLine();
             }
             catch (IOException ex)
