@@ -44,11 +44,9 @@ namespace PhaseOne.Plugin
         public PluginAction(string name, string id)
         {
             Name = name;
-            Id = id;
         }
 
         public string Name { get; }
-        public string Id { get; }
         public object Image { get; set; }
     }
 
@@ -56,13 +54,9 @@ namespace PhaseOne.Plugin
     {
         public FileHandlingPluginTask(Guid id, PluginAction action, IEnumerable<string> files)
         {
-            Id = id;
-            Action = action;
             Files = files;
         }
 
-        public Guid Id { get; }
-        public PluginAction Action { get; }
         public IEnumerable<string> Files { get; }
         public IDictionary<PluginTaskEnvironmentKey, string> Environment { get; } = new Dictionary<PluginTaskEnvironmentKey, string>();
         public IDictionary<string, object> Settings { get; } = new Dictionary<string, object>();
@@ -82,12 +76,10 @@ namespace PhaseOne.Plugin
     {
         public ElementsGroup(string id, string label, Element[] elements)
         {
-            Id = id;
             Label = label;
             Elements = elements;
         }
 
-        public string Id { get; }
         public string Label { get; }
         public Element[] Elements { get; }
     }
